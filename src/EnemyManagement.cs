@@ -40,6 +40,7 @@ public class EnemyManagement : MonoBehaviour
     
     public void TakeDamage(float damage)
     {
+        if (health == 0) return; // A fighter already at 0 takes no more damage
         animator.SetTrigger("Hit");                           
         health -= damage;
         // Clamped so the bar scale never goes negative and the exact comparison with zero in
@@ -60,11 +61,10 @@ public class EnemyManagement : MonoBehaviour
             healthBar.rectTransform.localScale.z
         );
         
-        // Every hit that lands while health is already zero counts another win, so further damage
-        // during the death delay inflates playerWin.
+        // The win is counted first, so that victoryDecider in PlayerVictory sees it.
         if(health == 0){
-            PlayerVictory();
             roundManager.playerWin++;
+            PlayerVictory();
         }
     }
     
@@ -76,8 +76,6 @@ public class EnemyManagement : MonoBehaviour
         }
         else if(roundManager.index == 2){
             roundManager.round2.sprite = playerVictory.sprite;
-            // victoryDecider runs before playerWin is incremented in UpdateHealthBar, so it sees
-            // the count without this round's win.
             roundManager.victoryDecider();
         }
         else if(roundManager.index == 3){

@@ -39,6 +39,7 @@ public class PlayerManagement : MonoBehaviour
     
     public void TakeDamage(float damage)
     {
+        if (health == 0) return; // A fighter already at 0 takes no more damage
         animator.SetTrigger("Hit");                           
         health -= damage;
         if (health < 0)
@@ -57,10 +58,10 @@ public class PlayerManagement : MonoBehaviour
             healthBar.rectTransform.localScale.z
         );
         
-        // Hits landing while already at zero count extra enemy wins.
+        // The win is counted first, so that victoryDecider in PlayerLost sees it.
         if(health == 0){
-            PlayerLost();
             roundManager.enemyWin++;
+            PlayerLost();
         }
     }
     
@@ -72,8 +73,6 @@ public class PlayerManagement : MonoBehaviour
         }
         else if(roundManager.index == 2){
             roundManager.round2.sprite = enemyVictory.sprite;
-            // victoryDecider runs before enemyWin is incremented in UpdateHealthBar, so it sees
-            // the count without this round's win.
             roundManager.victoryDecider();
         }
         else if(roundManager.index == 3){
