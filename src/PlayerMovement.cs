@@ -150,6 +150,7 @@ public class PlayerMovement : MonoBehaviour
     private IEnumerator ApplyKnockback(float knockbackForce)
     {
         knockback = true;
+        movement = Vector2.zero; // Update stops reading input, so held walking must not overwrite the push
         // Calculate the knockback direction by finding the normalized direction vector
         // between the enemy and this object (the one with the script)
         Vector2 knockbackDirection = (transform.position - enemy.position).normalized;
