@@ -27,8 +27,8 @@ public class EnemyManagement : MonoBehaviour
     /// </summary>
     private IEnumerator Initialize(){
         yield return new WaitForSeconds(1);
-        healthBar = GameObject.Find("EnemyHealthBar").gameObject.GetComponent<Image>();
-        roundManager = GameObject.Find("RoundManager").gameObject.GetComponent<RoundManager>();
+        healthBar = GameObject.Find("EnemyHealthBar").GetComponent<Image>();
+        roundManager = GameObject.Find("RoundManager").GetComponent<RoundManager>();
         animator = GetComponent<Animator>();
     }
 

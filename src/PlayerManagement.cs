@@ -26,8 +26,8 @@ public class PlayerManagement : MonoBehaviour
     /// </summary>
     private IEnumerator Initialize(){
         yield return new WaitForSeconds(1);
-        healthBar = GameObject.Find("PlayerHealthBar").gameObject.GetComponent<Image>();
-        roundManager = GameObject.Find("RoundManager").gameObject.GetComponent<RoundManager>();
+        healthBar = GameObject.Find("PlayerHealthBar").GetComponent<Image>();
+        roundManager = GameObject.Find("RoundManager").GetComponent<RoundManager>();
         animator = GetComponent<Animator>();
     }
 

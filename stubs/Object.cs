@@ -50,7 +50,6 @@ namespace UnityEngine
         public int layer;
         public bool activeSelf { get; private set; } = true;
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
 
         // A Transform type among the components takes the place of the plain Transform.
         public GameObject(string name, params Type[] components) : this(name, true, components) { }
