@@ -107,16 +107,16 @@ public class PlayerCombo : MonoBehaviour
                 }
                 animator.SetTrigger("Special");
                 
-                GameObject arrow = Instantiate(bullet, transform.position, Quaternion.identity);
+                GameObject projectile = Instantiate(bullet, transform.position, Quaternion.identity);
                 // Owner 1 makes the projectile hit only the enemy layer.
-                arrow.GetComponent<Projectile>().owner = 1;
+                projectile.GetComponent<Projectile>().owner = 1;
                 int dir = 1;
                 if(!movement.isFacingRight){
                     dir = -1;
                 }
                 // Direction comes from the movement component's facing flag, which CheckDirection
                 // keeps pointed at the enemy.
-                arrow.GetComponent<Rigidbody2D>().AddForce(dir * transform.right * 500);
+                projectile.GetComponent<Rigidbody2D>().AddForce(dir * transform.right * 500);
                 StartCoroutine(EndAttackCoroutine());
             }
             else{

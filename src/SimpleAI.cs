@@ -274,16 +274,16 @@ public class SimpleAI : MonoBehaviour
             animator.SetTrigger(attackType);
             // The projectile appears half a second after the animation starts.
             yield return new WaitForSeconds(0.5f);
-            GameObject arrow = Instantiate(bubble, transform.position, Quaternion.identity);
+            GameObject projectile = Instantiate(bubble, transform.position, Quaternion.identity);
             // Owner 0 makes the projectile hit only the player layer.
-            arrow.GetComponent<Projectile>().owner = 0;
+            projectile.GetComponent<Projectile>().owner = 0;
             int dir = 1;
             if(!isFacingRight){
                 dir = -1;
             }
             // Force of 500 along transform.right, with the sign taken from the facing flag rather
             // than the scale.
-            arrow.GetComponent<Rigidbody2D>().AddForce(dir * transform.right * 500);
+            projectile.GetComponent<Rigidbody2D>().AddForce(dir * transform.right * 500);
         }
         else{
              animator.SetTrigger(attackType);
